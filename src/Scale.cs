@@ -301,6 +301,8 @@ namespace System.Windows.Controls
             {
                 tick.StrokeThickness = scale.StrokeThickness;
             }
+
+            scale.InvalidateVisual();
         }
 
         private static void OnStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -310,6 +312,8 @@ namespace System.Windows.Controls
             {
                 tick.Stroke = scale.Stroke;
             }
+
+            scale.InvalidateVisual();
         }
 
         private static void OnLabelsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -381,6 +385,8 @@ namespace System.Windows.Controls
                                     }
                                 }
                             }
+
+                            this.InvalidateVisual();
                         }
                     }
                 }
@@ -433,6 +439,26 @@ namespace System.Windows.Controls
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Draws every tick as a line from First to Second, and every label's text at its
+        /// Location, in the coordinates of the gauge that holds the scale.
+        /// </summary>
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            foreach (ScaleTick tick in this.Ticks)
+            {
+                drawingContext.DrawLine(new Pen(tick.Stroke, tick.StrokeThickness), tick.First, tick.Second);
+            }
+
+            foreach (ScaleLabel label in this.Labels)
+            {
+                FormattedText text = new FormattedText(label.Text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(this.Typeface), (double)this.FontSize, label.Stroke);
+                drawingContext.DrawText(text, label.Location);
+            }
+
+            base.OnRender(drawingContext);
         }
 
         /// <summary>
