@@ -419,7 +419,7 @@ namespace System.Windows.Controls
                                 int textRadius = this.TextRadius;
                                 // The formatted text is built only to measure the label so it can
                                 // be centred.
-                                FormattedText text = new FormattedText(i.ToString(), CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(this.Typeface), (double)this.FontSize, this.Stroke);
+                                FormattedText text = this.FormatLabel(i.ToString(), this.Stroke);
                                 double angle = startAngle - (sweep * (((double)i) / ((double)(max - min))));
                                 Point p = GetCoordinate(center, textRadius, angle);
                                 // GetCoordinate gives the centre of the label; Location is its
@@ -454,11 +454,19 @@ namespace System.Windows.Controls
 
             foreach (ScaleLabel label in this.Labels)
             {
-                FormattedText text = new FormattedText(label.Text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(this.Typeface), (double)this.FontSize, label.Stroke);
-                drawingContext.DrawText(text, label.Location);
+                drawingContext.DrawText(this.FormatLabel(label.Text, label.Stroke), label.Location);
             }
 
             base.OnRender(drawingContext);
+        }
+
+        /// <summary>
+        /// The label text in the scale's Typeface and FontSize, as UpdateLabels measures it and
+        /// OnRender draws it.
+        /// </summary>
+        private FormattedText FormatLabel(string text, Brush stroke)
+        {
+            return new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(this.Typeface), (double)this.FontSize, stroke);
         }
 
         /// <summary>
