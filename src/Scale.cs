@@ -419,7 +419,7 @@ namespace System.Windows.Controls
                                 int textRadius = this.TextRadius;
                                 // The formatted text is built only to measure the label so it can
                                 // be centred.
-                                FormattedText text = this.FormatLabel(i.ToString(), this.Stroke);
+                                FormattedText text = this.FormatLabel((min + i).ToString(), this.Stroke);
                                 double angle = startAngle - (sweep * (((double)i) / ((double)(max - min))));
                                 Point p = GetCoordinate(center, textRadius, angle);
                                 // GetCoordinate gives the centre of the label; Location is its
@@ -429,7 +429,7 @@ namespace System.Windows.Controls
                                 ScaleLabel item = new ScaleLabel
                                 {
                                     Location = p,
-                                    Text = i.ToString(),
+                                    Text = (min + i).ToString(),
                                     Stroke = this.Stroke
                                 };
                                 this.Labels.Add(item);
