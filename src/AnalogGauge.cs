@@ -347,6 +347,7 @@ namespace System.Windows.Controls
         {
             var gauge = (AnalogGauge)d;
             gauge.CoerceValue(MinValueProperty);
+            gauge.CoerceValue(ValueProperty);
             UpdateNeedleEnd(gauge);
             gauge.Scale.UpdateLabels(gauge.CenterPoint, gauge.StartAngle, gauge.Sweep, gauge.MinValue, gauge.MaxValue);
         }
@@ -371,6 +372,7 @@ namespace System.Windows.Controls
         {
             var gauge = (AnalogGauge)d;
             gauge.CoerceValue(MaxValueProperty);
+            gauge.CoerceValue(ValueProperty);
             UpdateNeedleEnd(gauge);
             gauge.Scale.UpdateLabels(gauge.CenterPoint, gauge.StartAngle, gauge.Sweep, gauge.MinValue, gauge.MaxValue);
         }
