@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Linq;
 using System.Timers;
 using System.Windows;
@@ -502,7 +503,7 @@ namespace System.Windows.Controls
             // This uses WPF path markup of the form "M start A rx,ry rotation largeArcFlag
             // sweepFlag end". The sweep flag 1 draws the arc clockwise from StartAngle to
             // StartAngle - Sweep.
-            gauge.ScaleData = string.Format("M {0} A {1} 0 {2} 1 {3}", gauge.ScaleBegin, gauge.ScaleBackgroundSize, gauge.IsLargeArc, gauge.ScaleEnd);
+            gauge.ScaleData = string.Format(CultureInfo.InvariantCulture, "M {0} A {1} 0 {2} 1 {3}", gauge.ScaleBegin, gauge.ScaleBackgroundSize, gauge.IsLargeArc, gauge.ScaleEnd);
             UpdateNeedleEnd(gauge);
             UpdateRanges(gauge);
         }

@@ -2,6 +2,7 @@ namespace System.Windows.Controls
 {
     using System;
     using System.ComponentModel;
+    using System.Globalization;
     using System.Windows;
     using System.Windows.Media;
 
@@ -40,7 +41,7 @@ namespace System.Windows.Controls
             {
                 // Rebuilt on every read. Sweep flag 1 draws clockwise on screen, the way the
                 // angles decrease.
-                this._commands = string.Format("M {0} A {1} 0 {2} 1 {3}", new object[] { this.Start, this.Size, this._isLargeArc ? "1" : "0", this.End });
+                this._commands = string.Format(CultureInfo.InvariantCulture, "M {0} A {1} 0 {2} 1 {3}", new object[] { this.Start, this.Size, this._isLargeArc ? "1" : "0", this.End });
                 return this._commands;
             }
             set
