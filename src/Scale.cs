@@ -339,8 +339,9 @@ namespace System.Windows.Controls
                         if (min <= max)
                         {
                             // Clamping writes the dependency property, which also pulls MinorTick
-                            // down through OnMajorTickChanged.
-                            if (this.MajorTick > max)
+                            // down through OnMajorTickChanged. Only a positive max clamps, so
+                            // the step never turns negative.
+                            if (max > 0 && this.MajorTick > max)
                             {
                                 this.MajorTick = max;
                             }
@@ -409,7 +410,7 @@ namespace System.Windows.Controls
                         {
                             // Same clamp as UpdateTicks, done before the labels use MajorTick as
                             // their step.
-                            if (this.MajorTick > max)
+                            if (max > 0 && this.MajorTick > max)
                             {
                                 this.MajorTick = max;
                             }
