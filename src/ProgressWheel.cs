@@ -225,7 +225,7 @@ namespace System.Windows.Controls
         public static DependencyProperty ColorProperty =
             DependencyProperty.Register("Color", typeof(Color), typeof(ProgressWheel), new PropertyMetadata(OnColorChanged));
 
-        [TypeConverter("System.Drawing.ColorConverter")]
+        [TypeConverter(typeof(ColorConverter))]
         [Category("ProgressWheel")]
         [Description("Sets the color of spoke.")]
         public Color Color
