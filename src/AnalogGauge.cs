@@ -513,8 +513,9 @@ namespace System.Windows.Controls
             // PrivateValue is mapped linearly from [MinValue, MaxValue] onto StartAngle down to
             // StartAngle - Sweep, and the fraction of Sweep is truncated to whole degrees. E.g.
             // Min 0, Max 100, Start 225, Sweep 270 and value 50 give 225 - 135 = 90, so the needle
-            // points straight up.
-            double angle = gauge.StartAngle - (int)(((gauge.PrivateValue - gauge.MinValue) / (float)(gauge.MaxValue - gauge.MinValue)) * gauge.Sweep);
+            // points straight up. Equal limits count as a span of 1, so the needle rests at
+            // StartAngle.
+            double angle = gauge.StartAngle - (int)(((gauge.PrivateValue - gauge.MinValue) / (float)System.Math.Max(1, gauge.MaxValue - gauge.MinValue)) * gauge.Sweep);
             gauge.NeedleEndPoint = GetCoordinate(gauge.CenterPoint, gauge.NeedleRadius, angle);
         }
 

@@ -196,7 +196,7 @@ namespace System.Windows.Controls
             // until SizeChanged recomputes it.
             GetControlCenterPoint();
 
-            _timer = new System.Timers.Timer();
+            _timer = new System.Timers.Timer(RotationSpeed);
             // Elapsed is raised on a thread-pool thread, not the UI thread, so ATimerTick has to
             // send any UI work through the Dispatcher.
             _timer.Elapsed += ATimerTick;
@@ -205,6 +205,10 @@ namespace System.Windows.Controls
             ActiveTimer();
 
             SizeChanged += ProgressWheelSizeChanged;
+            // The timer stops while the control is out of a window and starts again, if Active,
+            // when it comes back.
+            Unloaded += (sender, e) => _timer.Stop();
+            Loaded += (sender, e) => ActiveTimer();
 
             // OnRender draws from these fields. The dependency properties reach them only through
             // their change callbacks, and those callbacks do not run for registered defaults.
@@ -292,7 +296,7 @@ namespace System.Windows.Controls
         /// Defines the NumberSpokes. DependencyProperty NumberSpokes
         /// </summary>
         public static DependencyProperty NumberSpokesProperty =
-            DependencyProperty.Register("NumberSpokes", typeof(int), typeof(ProgressWheel), new PropertyMetadata(DefaultNumberOfSpoke, OnNumberSpokesChanged));
+            DependencyProperty.Register("NumberSpokes", typeof(int), typeof(ProgressWheel), new PropertyMetadata(DefaultNumberOfSpoke, OnNumberSpokesChanged, OnCoerceNumberSpokes));
 
         /// <summary>
         /// Gets or sets the number of spokes.
@@ -340,7 +344,7 @@ namespace System.Windows.Controls
         /// Defines the SpokeThickness. DependencyProperty SpokeThickness
         /// </summary>
         public static DependencyProperty SpokeThicknessProperty =
-            DependencyProperty.Register("SpokeThickness", typeof(int), typeof(ProgressWheel), new PropertyMetadata(OnSpokeThicknessChanged));
+            DependencyProperty.Register("SpokeThickness", typeof(int), typeof(ProgressWheel), new PropertyMetadata(DefaultSpokeThickness, OnSpokeThicknessChanged));
 
         /// <summary>
         /// Gets or sets the Spoke Thickness.
@@ -504,6 +508,17 @@ namespace System.Windows.Controls
                 progressWheel.GetSpokesAngles();
                 progressWheel.InvalidateVisual();
             }
+        }
+
+        /// <summary>
+        /// Keeps NumberSpokes positive: a count of 0 or less is refused and the current count
+        /// stays, so the palette and angles never divide by it or size an array with it.
+        /// </summary>
+        /// <param name="d">The dependency object.</param>
+        /// <param name="value">The requested number of spokes.</param>
+        private static object OnCoerceNumberSpokes(DependencyObject d, object value)
+        {
+            return (int)value > 0 ? value : ((ProgressWheel)d)._numberOfSpoke;
         }
 
         /// <summary>
