@@ -18,10 +18,10 @@ namespace System.Windows.Controls
         private static readonly DependencyProperty ScaleDataProperty = DependencyProperty.Register("ScaleData", typeof(string), typeof(AnalogGauge), null);
         private static readonly DependencyProperty ScaleBeginProperty = DependencyProperty.Register("ScaleBegin", typeof(Point), typeof(AnalogGauge), null);
         private static readonly DependencyProperty ScaleBeginOuterProperty = DependencyProperty.Register("ScaleBeginOuter", typeof(Point), typeof(AnalogGauge), null);
-        private static readonly DependencyProperty EndProperty = DependencyProperty.Register("ScaleEnd", typeof(Point), typeof(AnalogGauge), null);
+        private static readonly DependencyProperty ScaleEndProperty = DependencyProperty.Register("ScaleEnd", typeof(Point), typeof(AnalogGauge), null);
         private static readonly DependencyProperty ScaleEndOuterProperty = DependencyProperty.Register("ScaleEndOuter", typeof(Point), typeof(AnalogGauge), null);
         private static readonly DependencyProperty ScaleBackgroundThicknessProperty = DependencyProperty.Register("ScaleBackgroundThickness", typeof(int), typeof(AnalogGauge), null);
-        private static readonly DependencyProperty ScaleBackgroundSizeProperty = DependencyProperty.Register("ScaleSize", typeof(Size), typeof(AnalogGauge), null);
+        private static readonly DependencyProperty ScaleBackgroundSizeProperty = DependencyProperty.Register("ScaleBackgroundSize", typeof(Size), typeof(AnalogGauge), null);
         private static readonly DependencyProperty ScaleProperty = DependencyProperty.Register("Scale", typeof(Scale), typeof(AnalogGauge), new PropertyMetadata(OnScaleChanged));
         private static readonly DependencyProperty RangesProperty = DependencyProperty.Register("Ranges", typeof(ObservableCollection<Range>), typeof(AnalogGauge), null);
         private static readonly DependencyProperty PrivateValueProperty = DependencyProperty.Register("PrivateValue", typeof(double), typeof(AnalogGauge), new PropertyMetadata(OnPrivateValueChanged));
@@ -30,9 +30,9 @@ namespace System.Windows.Controls
         private static readonly DependencyProperty MaxValueProperty = DependencyProperty.Register("MaxValue", typeof(int), typeof(AnalogGauge), new PropertyMetadata(100, OnMaxValueChanged, OnCoerceMaxValue));
         private static readonly DependencyProperty MinValueProperty = DependencyProperty.Register("MinValue", typeof(int), typeof(AnalogGauge), new PropertyMetadata(0, OnMinValueChanged, OnCoerceMinValue));
         private static readonly DependencyProperty ScaleBackgroundProperty = DependencyProperty.Register("ScaleBackground", typeof(Brush), typeof(AnalogGauge));
-        private static readonly DependencyProperty GaugeThicknessProperty = DependencyProperty.Register("BezelThickness", typeof(int), typeof(AnalogGauge), new PropertyMetadata(GaugeBorderChangedCallback));
+        private static readonly DependencyProperty BezelThicknessProperty = DependencyProperty.Register("BezelThickness", typeof(int), typeof(AnalogGauge), new PropertyMetadata(BezelThicknessChangedCallback));
         private static readonly DependencyProperty BaseBackgroundProperty = DependencyProperty.Register("BaseBackground", typeof(Brush), typeof(AnalogGauge));
-        private static readonly DependencyProperty GaugeBackgroundProperty = DependencyProperty.Register("BezelBackground", typeof(Brush), typeof(AnalogGauge));
+        private static readonly DependencyProperty BezelBackgroundProperty = DependencyProperty.Register("BezelBackground", typeof(Brush), typeof(AnalogGauge));
         private static readonly DependencyProperty BezelCornerRadiusProperty = DependencyProperty.Register("BezelCornerRadius", typeof(int), typeof(AnalogGauge), new PropertyMetadata(OnBezelCornerRadiusChanged));
         private static readonly DependencyProperty CenterPointProperty = DependencyProperty.Register("CenterPoint", typeof(Point), typeof(AnalogGauge), new PropertyMetadata(CenterPointChangedCallback));
         private static readonly DependencyProperty RadiusProperty = DependencyProperty.Register("Radius", typeof(int), typeof(AnalogGauge), new PropertyMetadata(RadiusChangedCallback));
@@ -131,8 +131,8 @@ namespace System.Windows.Controls
 
         public int BezelThickness
         {
-            get { return (int)GetValue(GaugeThicknessProperty); }
-            set { SetValue(GaugeThicknessProperty, value); }
+            get { return (int)GetValue(BezelThicknessProperty); }
+            set { SetValue(BezelThicknessProperty, value); }
         }
 
         public Brush BaseBackground
@@ -143,8 +143,8 @@ namespace System.Windows.Controls
 
         public Brush BezelBackground
         {
-            get { return (Brush)GetValue(GaugeBackgroundProperty); }
-            set { SetValue(GaugeBackgroundProperty, value); }
+            get { return (Brush)GetValue(BezelBackgroundProperty); }
+            set { SetValue(BezelBackgroundProperty, value); }
         }
 
         public int BezelCornerRadius
@@ -390,7 +390,7 @@ namespace System.Windows.Controls
             return val;
         }
 
-        static void GaugeBorderChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        static void BezelThicknessChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var gauge = (AnalogGauge)d;
             UpdateArcPoints(gauge);
@@ -634,8 +634,8 @@ namespace System.Windows.Controls
 
         Point ScaleEnd
         {
-            get { return (Point)GetValue(EndProperty); }
-            set { SetValue(EndProperty, value); }
+            get { return (Point)GetValue(ScaleEndProperty); }
+            set { SetValue(ScaleEndProperty, value); }
         }
 
         Point ScaleEndOuter

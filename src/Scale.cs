@@ -205,11 +205,11 @@ namespace System.Windows.Controls
         {
             get
             {
-                return (ObservableCollection<ScaleTick>)base.GetValue(MajorTicksProperty);
+                return (ObservableCollection<ScaleTick>)base.GetValue(TicksProperty);
             }
             set
             {
-                base.SetValue(MajorTicksProperty, value);
+                base.SetValue(TicksProperty, value);
             }
         }
 
@@ -239,7 +239,7 @@ namespace System.Windows.Controls
         /// Holds both major and minor ticks. It has no metadata, so replacing the collection raises
         /// no notification.
         /// </summary>
-        private static readonly DependencyProperty MajorTicksProperty = DependencyProperty.Register("MajorTicks", typeof(ObservableCollection<ScaleTick>), typeof(Scale), null);
+        private static readonly DependencyProperty TicksProperty = DependencyProperty.Register("Ticks", typeof(ObservableCollection<ScaleTick>), typeof(Scale), null);
 
         private static void OnTypefaceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
