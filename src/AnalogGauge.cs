@@ -470,9 +470,9 @@ namespace System.Windows.Controls
         /// </summary>
         static Point GetCoordinate(Point center, int radius, double angle)
         {
-            double alpha = System.Math.PI * angle / 180;
-            return new Point(center.X + radius * (float)System.Math.Cos(alpha),
-                             center.Y - radius * (float)System.Math.Sin(alpha));
+            double alpha = Math.PI * angle / 180;
+            return new Point(center.X + radius * (float)Math.Cos(alpha),
+                             center.Y - radius * (float)Math.Sin(alpha));
         }
 
         /// <summary>
@@ -515,7 +515,7 @@ namespace System.Windows.Controls
             // Min 0, Max 100, Start 225, Sweep 270 and value 50 give 225 - 135 = 90, so the needle
             // points straight up. Equal limits count as a span of 1, so the needle rests at
             // StartAngle.
-            double angle = gauge.StartAngle - (int)(((gauge.PrivateValue - gauge.MinValue) / (float)System.Math.Max(1, gauge.MaxValue - gauge.MinValue)) * gauge.Sweep);
+            double angle = gauge.StartAngle - (int)(((gauge.PrivateValue - gauge.MinValue) / Math.Max(1, gauge.MaxValue - gauge.MinValue)) * gauge.Sweep);
             gauge.NeedleEndPoint = GetCoordinate(gauge.CenterPoint, gauge.NeedleRadius, angle);
         }
 
@@ -536,7 +536,7 @@ namespace System.Windows.Controls
                                                     gauge.Sweep,
                                                     gauge.Radius / 2,
                                                     gauge.ScaleBackgroundSize));
-                gauge.Ranges = new System.Collections.ObjectModel.ObservableCollection<Range>(ranges);
+                gauge.Ranges = new ObservableCollection<Range>(ranges);
             }
         }
 

@@ -23,16 +23,16 @@ namespace System.Windows.Controls
         {
             // Min and Max are fractions of the sweep measured back from startAngle: start 225,
             // sweep 270, Min 0.5 gives 90, the top.
-            double num = startAngle - (sweepAngle * definition.Min);
-            double num2 = startAngle - (sweepAngle * definition.Max);
-            this.Start = GetCoordinate(center, radius, num);
-            this.End = GetCoordinate(center, radius, num2);
+            double minAngle = startAngle - (sweepAngle * definition.Min);
+            double maxAngle = startAngle - (sweepAngle * definition.Max);
+            this.Start = GetCoordinate(center, radius, minAngle);
+            this.End = GetCoordinate(center, radius, maxAngle);
             this.Size = size;
             this.Stroke = definition.Stroke;
             this.Thickness = definition.Thickness;
             // An arc of 180 degrees or more needs the large-arc flag, or the short way round is
             // drawn.
-            this._isLargeArc = Math.Abs((double)(num2 - num)) >= 180.0;
+            this._isLargeArc = Math.Abs(maxAngle - minAngle) >= 180.0;
         }
 
         public string Commands
@@ -41,7 +41,7 @@ namespace System.Windows.Controls
             {
                 // Rebuilt on every read. Sweep flag 1 draws clockwise on screen, the way the
                 // angles decrease.
-                this._commands = string.Format(CultureInfo.InvariantCulture, "M {0} A {1} 0 {2} 1 {3}", new object[] { this.Start, this.Size, this._isLargeArc ? "1" : "0", this.End });
+                this._commands = string.Format(CultureInfo.InvariantCulture, "M {0} A {1} 0 {2} 1 {3}", this.Start, this.Size, this._isLargeArc ? "1" : "0", this.End);
                 return this._commands;
             }
             set
@@ -128,8 +128,8 @@ namespace System.Windows.Controls
         {
             // Y is subtracted because screen Y grows downward: centre (100, 100), radius 50, angle
             // 90 gives (100, 50).
-            double num = (Math.PI * angle) / 180.0;
-            return new Point(center.X + (radius * ((float)Math.Cos(num))), center.Y - (radius * ((float)Math.Sin(num))));
+            double alpha = (Math.PI * angle) / 180.0;
+            return new Point(center.X + (radius * ((float)Math.Cos(alpha))), center.Y - (radius * ((float)Math.Sin(alpha))));
         }
     }
 }

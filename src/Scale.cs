@@ -215,25 +215,25 @@ namespace System.Windows.Controls
 
         public event PropertyChangedEventHandler PropertyChanged = delegate { };
 
-        private static readonly DependencyProperty TypefaceProperty = DependencyProperty.Register("Typeface", typeof(string), typeof(Scale), new PropertyMetadata(new PropertyChangedCallback(Scale.OnTypefaceChanged)));
+        private static readonly DependencyProperty TypefaceProperty = DependencyProperty.Register("Typeface", typeof(string), typeof(Scale), new PropertyMetadata(OnTypefaceChanged));
 
-        private static readonly DependencyProperty FontSizeProperty = DependencyProperty.Register("FontSize", typeof(int), typeof(Scale), new PropertyMetadata(new PropertyChangedCallback(Scale.OnFontSizeChanged)));
+        private static readonly DependencyProperty FontSizeProperty = DependencyProperty.Register("FontSize", typeof(int), typeof(Scale), new PropertyMetadata(OnFontSizeChanged));
 
-        public static DependencyProperty RadiusProperty = DependencyProperty.Register("Radius", typeof(int), typeof(Scale), new PropertyMetadata(new PropertyChangedCallback(Scale.OnRadiusChanged)));
+        public static DependencyProperty RadiusProperty = DependencyProperty.Register("Radius", typeof(int), typeof(Scale), new PropertyMetadata(OnRadiusChanged));
 
-        public static DependencyProperty TextRadiusProperty = DependencyProperty.Register("TextRadius", typeof(int), typeof(Scale), new PropertyMetadata(new PropertyChangedCallback(Scale.OnTextRadiusChanged)));
+        public static DependencyProperty TextRadiusProperty = DependencyProperty.Register("TextRadius", typeof(int), typeof(Scale), new PropertyMetadata(OnTextRadiusChanged));
 
-        private static readonly DependencyProperty MajorTickSizeProperty = DependencyProperty.Register("MajorTickSize", typeof(int), typeof(Scale), new PropertyMetadata(0, new PropertyChangedCallback(Scale.OnPropertyChanged)));
+        private static readonly DependencyProperty MajorTickSizeProperty = DependencyProperty.Register("MajorTickSize", typeof(int), typeof(Scale), new PropertyMetadata(0, OnPropertyChanged));
 
-        private static readonly DependencyProperty MinorTickProperty = DependencyProperty.Register("MinorTick", typeof(int), typeof(Scale), new PropertyMetadata(new PropertyChangedCallback(Scale.OnMinorTickChanged)));
+        private static readonly DependencyProperty MinorTickProperty = DependencyProperty.Register("MinorTick", typeof(int), typeof(Scale), new PropertyMetadata(OnMinorTickChanged));
 
-        private static readonly DependencyProperty MajorTickProperty = DependencyProperty.Register("MajorTick", typeof(int), typeof(Scale), new PropertyMetadata(0, new PropertyChangedCallback(Scale.OnMajorTickChanged)));
+        private static readonly DependencyProperty MajorTickProperty = DependencyProperty.Register("MajorTick", typeof(int), typeof(Scale), new PropertyMetadata(0, OnMajorTickChanged));
 
-        private static readonly DependencyProperty StrokeThicknessProperty = DependencyProperty.Register("StrokeThickness", typeof(int), typeof(Scale), new PropertyMetadata(new PropertyChangedCallback(Scale.OnStrokeThicknessChanged)));
+        private static readonly DependencyProperty StrokeThicknessProperty = DependencyProperty.Register("StrokeThickness", typeof(int), typeof(Scale), new PropertyMetadata(OnStrokeThicknessChanged));
 
-        private static readonly DependencyProperty StrokeProperty = DependencyProperty.Register("Stroke", typeof(Brush), typeof(Scale), new PropertyMetadata(new PropertyChangedCallback(Scale.OnStrokeChanged)));
+        private static readonly DependencyProperty StrokeProperty = DependencyProperty.Register("Stroke", typeof(Brush), typeof(Scale), new PropertyMetadata(OnStrokeChanged));
 
-        private static readonly DependencyProperty LabelsProperty = DependencyProperty.Register("Labels", typeof(ObservableCollection<ScaleLabel>), typeof(Scale), new PropertyMetadata(new PropertyChangedCallback(Scale.OnLabelsChanged)));
+        private static readonly DependencyProperty LabelsProperty = DependencyProperty.Register("Labels", typeof(ObservableCollection<ScaleLabel>), typeof(Scale), new PropertyMetadata(OnLabelsChanged));
 
         /// <summary>
         /// Holds both major and minor ticks. It has no metadata, so replacing the collection raises
@@ -322,8 +322,8 @@ namespace System.Windows.Controls
 
         private static Point GetCoordinate(Point center, int radius, double angle)
         {
-            double num = (Math.PI * angle) / 180.0;
-            return new Point(center.X + (radius * ((float)Math.Cos(num))), center.Y - (radius * ((float)Math.Sin(num))));
+            double alpha = (Math.PI * angle) / 180.0;
+            return new Point(center.X + (radius * ((float)Math.Cos(alpha))), center.Y - (radius * ((float)Math.Sin(alpha))));
         }
 
         public void UpdateTicks(Point center, int startAngle, int sweep, int min, int max)
@@ -355,7 +355,7 @@ namespace System.Windows.Controls
                                 // - 27 = 198 degrees.
                                 for (int i = this.MajorTick; i < (max - min); i += this.MajorTick)
                                 {
-                                    double angle = startAngle - (sweep * (((double)i) / ((double)(max - min))));
+                                    double angle = startAngle - (sweep * ((double)i / (max - min)));
                                     // A major tick runs inward from Radius by MajorTickSize.
                                     ScaleTick item = new ScaleTick
                                     {
@@ -372,17 +372,17 @@ namespace System.Windows.Controls
                                 {
                                     for (int j = this.MinorTick; j < (max - min); j += this.MinorTick)
                                     {
-                                        double num3 = startAngle - (sweep * (((double)j) / ((double)(max - min))));
+                                        double angle = startAngle - (sweep * ((double)j / (max - min)));
                                         // Half length and half thickness use integer division:
                                         // MajorTickSize 7 gives 3, and StrokeThickness 1 gives 0.
-                                        ScaleTick tick2 = new ScaleTick
+                                        ScaleTick minorTick = new ScaleTick
                                         {
-                                            First = GetCoordinate(center, this.Radius, num3),
-                                            Second = GetCoordinate(center, this.Radius - (this.MajorTickSize / 2), num3),
+                                            First = GetCoordinate(center, this.Radius, angle),
+                                            Second = GetCoordinate(center, this.Radius - (this.MajorTickSize / 2), angle),
                                             Stroke = this.Stroke,
                                             StrokeThickness = this.StrokeThickness / 2
                                         };
-                                        this.Ticks.Add(tick2);
+                                        this.Ticks.Add(minorTick);
                                     }
                                 }
                             }
@@ -417,12 +417,11 @@ namespace System.Windows.Controls
                             this.Labels.Clear();
                             for (int i = this.MajorTick; i < (max - min); i += this.MajorTick)
                             {
-                                int textRadius = this.TextRadius;
                                 // The formatted text is built only to measure the label so it can
                                 // be centred.
                                 FormattedText text = this.FormatLabel((min + i).ToString(), this.Stroke);
-                                double angle = startAngle - (sweep * (((double)i) / ((double)(max - min))));
-                                Point p = GetCoordinate(center, textRadius, angle);
+                                double angle = startAngle - (sweep * ((double)i / (max - min)));
+                                Point p = GetCoordinate(center, this.TextRadius, angle);
                                 // GetCoordinate gives the centre of the label; Location is its
                                 // top-left corner, so half the width and height are taken off.
                                 p.X -= text.WidthIncludingTrailingWhitespace / 2.0;
@@ -467,7 +466,7 @@ namespace System.Windows.Controls
         /// </summary>
         private FormattedText FormatLabel(string text, Brush stroke)
         {
-            return new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(this.Typeface), (double)this.FontSize, stroke);
+            return new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(this.Typeface), this.FontSize, stroke);
         }
 
         /// <summary>
@@ -476,9 +475,9 @@ namespace System.Windows.Controls
         /// </summary>
         public void Refresh(Point center, int startAngle, int sweep, int min, int max)
         {
-            this.Size = new Size((double)this.Radius, (double)this.Radius);
-            this.Begin = GetCoordinate(center, this.Radius, (double)startAngle);
-            this.End = GetCoordinate(center, this.Radius, (double)(startAngle - sweep));
+            this.Size = new Size(this.Radius, this.Radius);
+            this.Begin = GetCoordinate(center, this.Radius, startAngle);
+            this.End = GetCoordinate(center, this.Radius, startAngle - sweep);
         }
     }
 
