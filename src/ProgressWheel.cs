@@ -197,9 +197,9 @@ namespace System.Windows.Controls
             GetControlCenterPoint();
 
             _timer = new System.Timers.Timer(RotationSpeed);
-            // Elapsed is raised on a thread-pool thread, not the UI thread, so ATimerTick has to
+            // Elapsed is raised on a thread-pool thread, not the UI thread, so TimerElapsed has to
             // send any UI work through the Dispatcher.
-            _timer.Elapsed += ATimerTick;
+            _timer.Elapsed += TimerElapsed;
             // _isTimerActive is still false here, so this stops the timer and leaves
             // _progressValue at 0.
             ActiveTimer();
@@ -236,7 +236,7 @@ namespace System.Windows.Controls
         {
             get
             {
-                return (System.Windows.Media.Color)GetValue(ColorProperty);
+                return (Color)GetValue(ColorProperty);
             }
             set
             {
@@ -499,7 +499,7 @@ namespace System.Windows.Controls
             if ((int)e.NewValue > 0)
             {
                 // A count of 0 or less leaves the previous count, palette and angles in place. The
-                // modulo in ATimerTick and the division in GetSpokesAngles both need a positive
+                // modulo in TimerElapsed and the division in GetSpokesAngles both need a positive
                 // count.
                 progressWheel._numberOfSpoke = (int)e.NewValue;
                 // The palette and angles are rebuilt after the field changes, so their lengths
@@ -598,7 +598,7 @@ namespace System.Windows.Controls
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
-        private void ATimerTick(object sender, EventArgs e)
+        private void TimerElapsed(object sender, EventArgs e)
         {
             // This runs on a timer thread. It advances the lead spoke by one and wraps, so with 10
             // spokes 9 becomes 0. _numberOfSpoke is positive here because the constructor sets it
