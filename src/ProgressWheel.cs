@@ -441,7 +441,7 @@ namespace System.Windows.Controls
             }
         }
 
-        #endregion Custom Events
+        #endregion Public Properties
 
         #region Public Methods
 
